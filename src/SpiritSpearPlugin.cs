@@ -102,10 +102,10 @@ namespace SpiritSpearMod
                 if (ModManager.MSC)
                 {
                     Smoke.SporesSmoke sporesSmoke = null;
-                    // && binds tighter than ||, so this reads as (needle and option on) or (not a
-                    // bug spear). That means needles only get smoke when the switch is on, and bug
+                    // A needle follows the switch, any other spear gets smoke unless it is a bug
+                    // spear. That means needles only get smoke when the switch is on, and bug
                     // spears never get smoke.
-                    if (self.IsNeedle && SpiritSpearOptions.changeSpearMaster.Value || !self.bugSpear) // if spearmaster's spear and wanna change then change it; if spear is not a bug spear, then change.
+                    if (self.IsNeedle ? SpiritSpearOptions.changeSpearMaster.Value : !self.bugSpear) // if spearmaster's spear and wanna change then change it; if spear is not a bug spear, then change.
                     {
                         sporesSmoke = new Smoke.SporesSmoke(self.room);
                     }

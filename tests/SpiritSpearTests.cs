@@ -247,6 +247,19 @@ namespace SpiritSpearMod.Tests
         }
 
         [Fact]
+        public void NeedleLeavesSmokeOnlyWithTheSpearMasterSwitchOn()
+        {
+            Spear needle = Thrown(new Spear { IsNeedle = true });
+            ModsInit("cfgcolorSMChoose=3");
+            Sprites(needle);
+            Assert.Empty(Smoke(needle));
+
+            ModsInit("cfgcolorSMChoose=3\ncfgchangeSpearMaster=true");
+            Sprites(needle);
+            Assert.Equal(new[] { YellowTint }, Smoke(needle));
+        }
+
+        [Fact]
         public void NoSmokeFromBugSpearsNorWithMscOffOutOfViewOrNotThrown()
         {
             ModsInit();
