@@ -186,7 +186,7 @@ namespace SpiritSpearMod
                 {
                     // Checks before loading, so running init a second time does not load the same
                     // atlas twice.
-                    if (!Futile.atlasManager.DoesContainAtlas(atlasArray[i]))
+                    if (!Futile.atlasManager.DoesContainAtlas("atlases/" + atlasArray[i]))
                     {
                         Futile.atlasManager.LoadAtlas("atlases/" + atlasArray[i]);
                     }
@@ -195,7 +195,7 @@ namespace SpiritSpearMod
                 {
                     // The SpearMaster variants are the same names plus "sm". All 8 of them must
                     // exist under atlases/.
-                    if (!Futile.atlasManager.DoesContainAtlas(atlasArray[i] + "sm"))
+                    if (!Futile.atlasManager.DoesContainAtlas("atlases/" + atlasArray[i] + "sm"))
                     {
                         Futile.atlasManager.LoadAtlas("atlases/" + atlasArray[i] + "sm");
                     }
@@ -219,14 +219,14 @@ namespace SpiritSpearMod
                 // 卸载图集
                 for (int i = 0; i < atlasArray.Length; i++)
                 {
-                    if (Futile.atlasManager.DoesContainAtlas(atlasArray[i]))
+                    if (Futile.atlasManager.DoesContainAtlas("atlases/" + atlasArray[i]))
                     {
                         Futile.atlasManager.UnloadAtlas("atlases/" + atlasArray[i]);
                     }
                 }
                 for (int i = 0; i < atlasArray.Length; i++)
                 {
-                    if (Futile.atlasManager.DoesContainAtlas(atlasArray[i] + "sm"))
+                    if (Futile.atlasManager.DoesContainAtlas("atlases/" + atlasArray[i] + "sm"))
                     {
                         Futile.atlasManager.UnloadAtlas("atlases/" + atlasArray[i] + "sm");
                     }

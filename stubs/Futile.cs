@@ -16,7 +16,7 @@ public class FAtlasManager
     public readonly List<FAtlas> atlases = new List<FAtlas>();
 
     // Reads PATH.txt, the atlas data in JSON-hash form, and PATH.png from the first installed mod
-    // that holds them. The atlas is named after the last part of the path.
+    // that holds them. The atlas is named after the path, as the game names it.
     public void LoadAtlas(string atlasPath)
     {
         string folder = ModManager.InstalledMods.Select(mod => mod.path).FirstOrDefault(path => File.Exists(Path.Combine(path, atlasPath + ".txt")))
@@ -24,7 +24,7 @@ public class FAtlasManager
         string file = Path.Combine(folder, atlasPath);
         // The image must be there too, though nothing here draws it.
         File.ReadAllBytes(file + ".png");
-        FAtlas atlas = new FAtlas { name = Path.GetFileName(atlasPath) };
+        FAtlas atlas = new FAtlas { name = atlasPath };
         foreach (JProperty frame in ((JObject)JObject.Parse(File.ReadAllText(file + ".txt"))["frames"]).Properties())
         {
             atlas.elements.Add(new FAtlasElement(frame.Name));
@@ -34,7 +34,7 @@ public class FAtlasManager
 
     public bool DoesContainAtlas(string name) => atlases.Any(atlas => atlas.name == name);
 
-    public void UnloadAtlas(string atlasPath) => atlases.RemoveAll(atlas => atlas.name == Path.GetFileName(atlasPath));
+    public void UnloadAtlas(string atlasPath) => atlases.RemoveAll(atlas => atlas.name == atlasPath);
 
     public FAtlasElement GetElementWithName(string elementName) =>
         atlases.SelectMany(atlas => atlas.elements).FirstOrDefault(element => element.name == elementName)

@@ -94,9 +94,10 @@ namespace SpiritSpearMod.Tests
         public void ModInitLoadsTheAtlasesAndRegistersTheOptionsWithTheirSavedValues()
         {
             Game.UnloadResources();
+            ModsInit();
             ModsInit("cfgcolorBugChoose=4");
 
-            Assert.Equal(Atlases.Concat(Atlases.Select(name => name + "sm")).OrderBy(name => name), Futile.atlasManager.atlases.Select(atlas => atlas.name).OrderBy(name => name));
+            Assert.Equal(Atlases.Concat(Atlases.Select(name => name + "sm")).Select(name => "atlases/" + name).OrderBy(name => name), Futile.atlasManager.atlases.Select(atlas => atlas.name).OrderBy(name => name));
             Assert.Equal("4", MachineConnector.GetRegisteredOI(ModManager.InstalledMods[0].id).config.configurables["cfgcolorBugChoose"].ToString());
         }
 
