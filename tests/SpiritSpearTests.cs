@@ -94,7 +94,6 @@ namespace SpiritSpearMod.Tests
         public void ModInitLoadsTheAtlasesAndRegistersTheOptionsWithTheirSavedValues()
         {
             Game.UnloadResources();
-            ModsInit();
             ModsInit("cfgcolorBugChoose=4");
 
             Assert.Equal(Atlases.Concat(Atlases.Select(name => name + "sm")).Select(name => "atlases/" + name).OrderBy(name => name), Futile.atlasManager.atlases.Select(atlas => atlas.name).OrderBy(name => name));
