@@ -327,13 +327,11 @@ namespace SpiritSpearMod
         {
             orig.Invoke(self, eu);
 
-            Smoke.SporesSmoke sporesSmoke = null;
-
-            sporesSmoke = new Smoke.SporesSmoke(self.room);
+            Smoke.SporesSmoke sporesSmoke = new Smoke.SporesSmoke(self.room);
 
             // A smoke object is built on every update, but it is only updated and emitted from
             // while the rock is thrown.
-            if (((Weapon.Mode)self.mode).Equals(Weapon.Mode.Thrown))
+            if (self.mode.Equals(Weapon.Mode.Thrown))
             {
                 if (sporesSmoke != null)
                 {
@@ -376,7 +374,7 @@ namespace SpiritSpearMod
         private void ElectricSpear_Update(On.MoreSlugcats.ElectricSpear.orig_Update orig, ElectricSpear self, bool eu)
         {
             orig.Invoke(self, eu);
-            spearWake(self as Spear, eu);
+            spearWake(self, eu);
         }
 
         // explosive spear
@@ -418,7 +416,7 @@ namespace SpiritSpearMod
         private void ExplosiveSpear_Update(On.ExplosiveSpear.orig_Update orig, ExplosiveSpear self, bool eu)
         {
             orig.Invoke(self, eu);
-            spearWake(self as Spear, eu);
+            spearWake(self, eu);
         }
 
         private void SpearFragment_DrawSprites(On.ExplosiveSpear.SpearFragment.orig_DrawSprites orig, ExplosiveSpear.SpearFragment self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
