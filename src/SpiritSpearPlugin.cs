@@ -439,7 +439,7 @@ namespace SpiritSpearMod
                 self.explodeColor = dynamiteColor;
                 // 0.5 + 0.2 * r^0.2 lies between 0.5 and 0.7 and mostly near the top. For example,
                 // r=0.5 gives about 0.674 toward the explosive color.
-                Color color = Color.Lerp(new Color(1f, 1f, 1f), spearColorExplosive, 0.5f + 0.2f * Mathf.Pow(UnityEngine.Random.value, 0.2f));
+                Color color = Color.Lerp(Color.white, spearColorExplosive, 0.5f + 0.2f * Mathf.Pow(UnityEngine.Random.value, 0.2f));
                 // r^30 is nearly always close to 0 (0.9^30 ≈ 0.04), so the spikes rarely tint
                 // toward dynamite. Once the bomb is ignited, r^3 (0.9^3 ≈ 0.73) makes the flicker
                 // strong.
@@ -455,7 +455,7 @@ namespace SpiritSpearMod
                 Color color2 = Color.Lerp(dynamiteColor, spearBlinkColorExplosive, 0.5f + 0.2f * Mathf.Pow(UnityEngine.Random.value, 0.2f));
                 // The same exponent rule flashes the body toward white, mainly while the bomb is
                 // ignited.
-                color2 = Color.Lerp(color2, new Color(1f, 1f, 1f), Mathf.Pow(UnityEngine.Random.value, self.ignited ? 3f : 30f));
+                color2 = Color.Lerp(color2, Color.white, Mathf.Pow(UnityEngine.Random.value, self.ignited ? 3f : 30f));
                 for (int j = 0; j < 2; j++)
                 {
                     sLeaser.sprites[j].color = color2;
