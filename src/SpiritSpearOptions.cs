@@ -78,9 +78,9 @@ namespace SpiritSpearMod
             };
 
             OpLabel titleLabel = new OpLabel(20f, 560f, "精灵矛美化模组", true);
-            OpLabel label2 = new OpLabel(20f, 520f, "MOD制作：示例作者（SpiritSpears by Sample Modder）", false);
-            OpLabel label3 = new OpLabel(20f, 480f, "QQ邮箱：sample_modder@mail.example", false);
-            OpLabel label4 = new OpLabel(20f, 460f, "Gmail: samplemodder@mail.example", false);
+            OpLabel authorLabel = new OpLabel(20f, 520f, "MOD制作：示例作者（SpiritSpears by Sample Modder）", false);
+            OpLabel qqMailLabel = new OpLabel(20f, 480f, "QQ邮箱：sample_modder@mail.example", false);
+            OpLabel gmailLabel = new OpLabel(20f, 460f, "Gmail: samplemodder@mail.example", false);
 
             //精灵预览标题
             float yTitle = 420f; // 标题的Y坐标
@@ -165,7 +165,7 @@ namespace SpiritSpearMod
 
             //  Tab用于切换不同的标签页
             this.Tabs[0].AddItems(
-                titleLabel, label2,
+                titleLabel, authorLabel,
                 // 精灵预览标题
                 defaultLabel, redLabel, orangeLabel, yellowLabel, greenLabel, blueLabel, purpleLabel, pinkLabel,
                 defaultLabel2, redLabel2, orangeLabel2, yellowLabel2, greenLabel2, blueLabel2, purpleLabel2, pinkLabel2,
@@ -179,7 +179,7 @@ namespace SpiritSpearMod
 
                 //效果标题
                 spearLabel2, explosiveLabel2, electricLabel2, bugLabel2, spearMasterLabel2,
-                label3, label4
+                qqMailLabel, gmailLabel
             );
         }
         //end initiate 
