@@ -452,13 +452,13 @@ namespace SpiritSpearMod
                 // dynamite.
                 color = Color.Lerp(color, dynamiteColor, Mathf.Pow(UnityEngine.Random.value, self.ignited ? 3f : 30f));
                 sLeaser.sprites[self.spikes.Length + 2].color = color;
-                Color color2 = Color.Lerp(dynamiteColor, spearBlinkColorExplosive, 0.5f + 0.2f * Mathf.Pow(UnityEngine.Random.value, 0.2f));
+                Color bodyColor = Color.Lerp(dynamiteColor, spearBlinkColorExplosive, 0.5f + 0.2f * Mathf.Pow(UnityEngine.Random.value, 0.2f));
                 // The same exponent rule flashes the body toward white, mainly while the bomb is
                 // ignited.
-                color2 = Color.Lerp(color2, Color.white, Mathf.Pow(UnityEngine.Random.value, self.ignited ? 3f : 30f));
+                bodyColor = Color.Lerp(bodyColor, Color.white, Mathf.Pow(UnityEngine.Random.value, self.ignited ? 3f : 30f));
                 for (int j = 0; j < 2; j++)
                 {
-                    sLeaser.sprites[j].color = color2;
+                    sLeaser.sprites[j].color = bodyColor;
                 }
                 // The trail colors are only written while the bomb is thrown. The third vertex
                 // reuses the explodeColor set above.
